@@ -1110,7 +1110,7 @@ public class GameGUI : MonoBehaviour
 			Color = 'o';
 			O_Color = 'x';
 		}
-		if (PL_Color == 'x')
+		if (Color == PL_Color)
 		{
 			S = false;
 			S1 = false;
@@ -1227,6 +1227,13 @@ public class GameGUI : MonoBehaviour
 			if (!F && (Count_Player != 1 || !S1 || F || C_F != 10) && GUI.Button(new Rect((float)Camera.main.pixelWidth / 2f + (float)Camera.main.pixelWidth / 20f, (float)Camera.main.pixelHeight / 20f, (float)Camera.main.pixelHeight / 6f, (float)Camera.main.pixelHeight / 12f), string.Empty, Menu_GUI.Button_Home))
 			{
 				State = 6;
+			}
+			if (!F && (Count_Player != 1 || !S1 || F || C_F != 10) && C_F == 10 && GUI.Button(new Rect((float)Camera.main.pixelWidth / 2f - (float)Camera.main.pixelHeight / 12f, (float)Camera.main.pixelHeight / 20f + (float)Camera.main.pixelHeight / 10f, (float)Camera.main.pixelHeight / 6f, (float)Camera.main.pixelHeight / 12f), string.Empty, Menu_GUI.Button_Save))
+			{
+				string name = DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss-fff");
+				PATH_S = Application.persistentDataPath + "/" + name;
+				File.AppendAllText(Application.persistentDataPath + "/indexsave.in", name + "\n");
+				Save();
 			}
 			if (Count_Player == 1 && S1 && !F && C_F == 10)
 			{

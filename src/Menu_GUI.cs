@@ -3,7 +3,8 @@ using System.IO;
 
 
 /// <summary>
-/// Main menu drawn with immediate-mode GUI. State 0 is the menu and 16 is the quit prompt.
+/// Main menu drawn with immediate-mode GUI. State 0 is the menu, 16 is the quit prompt and 17
+/// the list of saved games.
 /// GameGUI.Count_Player picks the page: 0 for the player-count choice, 1 or 2 for setup.
 /// </summary>
 public class Menu_GUI:MonoBehaviour{
@@ -56,6 +57,10 @@ public class Menu_GUI:MonoBehaviour{
         Button_Save = new GUIStyle();
 		Button_Save.normal.background = Resources.Load<Texture2D>("Button_Save");
 		Button_Save.active.background =Resources.Load<Texture2D>("Button_Save_push");
+
+        Button_Load = new GUIStyle();
+		Button_Load.normal.background = Resources.Load<Texture2D>("Button_Load");
+		Button_Load.active.background =Resources.Load<Texture2D>("Button_Load_push");
 
         Button_Reset = new GUIStyle();
 		Button_Reset.normal.background = Resources.Load<Texture2D>("Button_Reset");
@@ -284,6 +289,21 @@ public class Menu_GUI:MonoBehaviour{
             }
             return;
         }
+        // The list of saved games; a drag scrolls it through Update and Moving.
+        if (State == 17)
+        {
+            for (int I = (int)Scroll; I < file_name.Length && I < (int)Scroll + count; I++)
+                if (GUI.Button(new Rect(Camera.main.pixelWidth / 6f, (I - Scroll) * Camera.main.pixelHeight / 5f + Camera.main.pixelHeight / 50f, Camera.main.pixelWidth * 2f / 3f, Camera.main.pixelHeight * 0.16f), file_name[I], Input_Text) && LockItem == 0)
+                {
+                    GameGUI.PATH_S = Application.persistentDataPath + "/" + file_name[I];
+                    Loading = true;
+                    GameGUI.C_F = 10;
+                    GameGUI.PL_Color = File.ReadAllText(GameGUI.PATH_S)[0];
+                    State = 0;
+                    NeedScrool = false;
+                }
+            return;
+        }
         
 		GUI.skin = Resources.Load<GUISkin>("GUISkin");
 
@@ -391,6 +411,11 @@ public class Menu_GUI:MonoBehaviour{
             GameGUI.Count_Player = 0;
 
 		}		        
+		if (GUI.Button (new Rect (ob + be / 2f - si / 2f, ba + 2f * ma, si, si), "", Button_Load)) {
+            State = 17;
+            NeedScrool = true;
+            count = 5;
+		}
 		if (GUI.Button (new Rect (ob + be - si, ba + 2f * ma, si, si), "", Arrow_R)) {
             if (GameGUI.Count_Player == 1)
             {
