@@ -1228,7 +1228,7 @@ public class GameGUI : MonoBehaviour
 			{
 				State = 6;
 			}
-			if (!F && (Count_Player != 1 || !S1 || F || C_F != 10) && C_F == 10 && GUI.Button(new Rect((float)Camera.main.pixelWidth / 2f - (float)Camera.main.pixelHeight / 12f, (float)Camera.main.pixelHeight / 20f + (float)Camera.main.pixelHeight / 10f, (float)Camera.main.pixelHeight / 6f, (float)Camera.main.pixelHeight / 12f), string.Empty, Menu_GUI.Button_Save))
+			if (!F && C_F == 10 && (Count_Player != 1 || !S1) && GUI.Button(new Rect((float)Camera.main.pixelWidth / 2f - (float)Camera.main.pixelHeight / 12f, (float)Camera.main.pixelHeight / 20f + (float)Camera.main.pixelHeight / 10f, (float)Camera.main.pixelHeight / 6f, (float)Camera.main.pixelHeight / 12f), string.Empty, Menu_GUI.Button_Save))
 			{
 				string name = DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss-fff");
 				PATH_S = Application.persistentDataPath + "/" + name;

@@ -69,7 +69,7 @@ public class GameTests
     {
         var run = new HostRun().Play("click 1; click 7; tap 0 0; wait; tap 1 0; wait; tap 2 0; wait; tap 3 0; wait; tap 9 9; wait; wait", seconds: "1");
         Assert.Contains("[1] Bot is thinking", run.Screens[3]);
-        Assert.Equal(1, string.Concat(HostRun.Board(run.Screens[3])).Count(c => c != ' ' && c != '.'));
+        Assert.Equal(1, HostRun.Stones(run.Screens[3]));
         Assert.DoesNotContain("Bot is thinking", run.Screens[4]);
         Assert.Equal(". . . . o . . . . .", HostRun.Board(run.Screens[4])[4]);
         Assert.Contains("label: Computer\\n win", run.Last);
@@ -147,8 +147,7 @@ public class GameTests
         Assert.Contains("[1] 20", run.Screens[9]);
         Assert.Contains("texture: o_sel", run.Screens[10]);
         Assert.Equal(saved, HostRun.Board(run.Screens[11]));
-        string after = string.Concat(HostRun.Board(run.Last));
-        Assert.Equal(2, after.Count(c => c == 'x') - string.Concat(saved).Count(c => c == 'x') + after.Count(c => c == 'o') - string.Concat(saved).Count(c => c == 'o'));
+        Assert.Equal(HostRun.Stones(run.Screens[11]) + 2, HostRun.Stones(run.Last));
         Assert.Equal('o', HostRun.Board(run.Last)[7][14]);
     }
 

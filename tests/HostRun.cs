@@ -44,6 +44,12 @@ class HostRun
         return line == null ? 0 : int.Parse(line.Substring(key.Length + 1));
     }
 
+    /// <summary>How many marks stand on a screen's board.</summary>
+    public static int Stones(string screen)
+    {
+        return string.Concat(Board(screen)).Count(c => c == 'x' || c == 'o');
+    }
+
     /// <summary>The board rows of a screen, top row first.</summary>
     public static string[] Board(string screen)
     {
