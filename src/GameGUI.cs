@@ -908,6 +908,7 @@ public class GameGUI : MonoBehaviour
 		}
 		To_Save = PL_Color.ToString();
 		To_Save += "\n";
+		Key_Name = string.Empty;
 		if (Count_Player == 1)
 		{
 			// Score key: "0" for the 3×3 board or "1" for the large one, followed by the
@@ -1054,6 +1055,7 @@ public class GameGUI : MonoBehaviour
 
 	private void Load()
 	{
+		Key_Name = string.Empty;
 		if (Count_Player == 1)
 		{
 			Key_Name = ((C_F != 3) ? "1" : "0");

@@ -149,6 +149,13 @@ public class GameTests
         Assert.Equal(saved, HostRun.Board(run.Screens[11]));
         Assert.Equal(HostRun.Stones(run.Screens[11]) + 2, HostRun.Stones(run.Last));
         Assert.Equal('o', HostRun.Board(run.Last)[7][14]);
+        // Playing x with one move saved, the bot (o) moves first after the resume.
+        var botNext = new HostRun();
+        File.WriteAllText(Path.Combine(botNext.Data, "botnext"), "x\nEE\n");
+        File.WriteAllText(Path.Combine(botNext.Data, "indexsave.in"), "botnext\n");
+        botNext.Play("click 1; click 6; click 1; click 7; tap 0 0");
+        Assert.Equal(1, HostRun.Board(botNext.Screens[4]).Sum(row => row.Count(c => c == 'o')));
+        Assert.Equal('x', HostRun.Board(botNext.Last)[0][0]);
     }
 
     [Fact]
