@@ -154,7 +154,7 @@ public class GameTests
         File.WriteAllText(Path.Combine(botNext.Data, "botnext"), "x\nEE\n");
         File.WriteAllText(Path.Combine(botNext.Data, "indexsave.in"), "botnext\n");
         botNext.Play("click 1; click 6; click 1; click 7; tap 0 0");
-        Assert.Equal(1, HostRun.Board(botNext.Screens[4]).Sum(row => row.Count(c => c == 'o')));
+        Assert.Equal(2, HostRun.Stones(botNext.Screens[4]));
         Assert.Equal('x', HostRun.Board(botNext.Last)[0][0]);
     }
 
