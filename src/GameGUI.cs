@@ -201,8 +201,7 @@ public class GameGUI : MonoBehaviour
 		}
 		if (dirX + dirY < 10)
 		{
-			GameObject gameObject = null;
-			gameObject = ((W == 'x') ? ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("line_blue"))) : ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("line_red"))));
+			GameObject gameObject = (W == 'x') ? UnityEngine.Object.Instantiate(Resources.Load<GameObject>("line_blue")) : UnityEngine.Object.Instantiate(Resources.Load<GameObject>("line_red"));
 			if (dirY == -1 && dirX == 1)
 			{
 				gameObject.transform.Rotate(0f, 0f, 45f);
@@ -218,7 +217,7 @@ public class GameGUI : MonoBehaviour
 			// This places the line near the middle stone: lineLength / 2 is integer division,
 			// giving 2 for 5 and 1 for 3. Screen y grows the opposite way to board y, hence the
 			// minus sign.
-			gameObject.transform.position = new Vector3(offset + size * (float)(startX + dirX * lineLength / 2), offsety - size * (float)(startY + dirY * lineLength / 2), 0f);
+			gameObject.transform.position = new Vector3(offset + size * (startX + dirX * lineLength / 2), offsety - size * (startY + dirY * lineLength / 2), 0f);
 			if (C_F == 3)
 			{
 				gameObject.transform.localScale = new Vector3(1.8f, 1.8f, 1f);
@@ -739,9 +738,9 @@ public class GameGUI : MonoBehaviour
 			x = cell / 3;
 			y = cell % 3;
 		}
-		GameObject gameObject = (PL_Color != 'x') ? ((GameObject)UnityEngine.Object.Instantiate(X)) : ((GameObject)UnityEngine.Object.Instantiate(O));
+		GameObject gameObject = (PL_Color != 'x') ? UnityEngine.Object.Instantiate(X) : UnityEngine.Object.Instantiate(O);
 		gameObject.transform.localScale = new Vector3(size_obj, size_obj, 1f);
-		gameObject.transform.position = new Vector3(offset + size * (float)x, offsety - size * (float)y, -1f);
+		gameObject.transform.position = new Vector3(offset + size * x, offsety - size * y, -1f);
 		z[x * C_F + y] = Color;
 		Check();
 		char color = Color;
@@ -793,11 +792,11 @@ public class GameGUI : MonoBehaviour
 		// layouts must not be mixed.
 		PREV_STEP = (byte)(x + 16 * y);
 		z[x * C_F + y] = Color;
-		GameObject gameObject = (PL_Color != 'x') ? ((GameObject)UnityEngine.Object.Instantiate(X)) : ((GameObject)UnityEngine.Object.Instantiate(O));
+		GameObject gameObject = (PL_Color != 'x') ? UnityEngine.Object.Instantiate(X) : UnityEngine.Object.Instantiate(O);
 		gameObject.transform.localScale = new Vector3(size_obj, size_obj, 1f);
 		// The y position uses 0 rather than offsety; Start sets offsety to 0 on the 10×10 board,
 		// so the 10×10 pieces line up with the grid.
-		gameObject.transform.position = new Vector3(offset + size * (float)x, 0f - size * (float)y, -1f);
+		gameObject.transform.position = new Vector3(offset + size * x, 0f - size * y, -1f);
 		Check();
 		char color = Color;
 		Color = O_Color;
@@ -835,9 +834,9 @@ public class GameGUI : MonoBehaviour
 		// The slot just past the board cells (index 100 at most) records whose turn comes next;
 		// the array holds 300 entries, so this stays within its bounds.
 		z[C_F * C_F] = O_Color;
-		GameObject gameObject = (Color != 'x') ? ((GameObject)UnityEngine.Object.Instantiate(O)) : ((GameObject)UnityEngine.Object.Instantiate(X));
+		GameObject gameObject = (Color != 'x') ? UnityEngine.Object.Instantiate(O) : UnityEngine.Object.Instantiate(X);
 		gameObject.transform.localScale = new Vector3(size_obj, size_obj, 1f);
-		gameObject.transform.position = new Vector3(offset + size * (float)x, offsety - size * (float)y, -1f);
+		gameObject.transform.position = new Vector3(offset + size * x, offsety - size * y, -1f);
 		Check();
 		char color = Color;
 		Color = O_Color;
@@ -862,8 +861,8 @@ public class GameGUI : MonoBehaviour
 		Draw_Bot = 0;
 		// The orthographic half-height is three times the aspect ratio, but never less than 4.5,
 		// so the board fits on wide screens.
-		Camera.main.orthographicSize = Math.Max((float)Camera.main.pixelHeight / (float)Camera.main.pixelWidth * 3f, 4.5f);
-		back_gr.transform.localScale = new Vector3(Camera.main.orthographicSize * 2f * (float)Camera.main.pixelWidth / (float)Camera.main.pixelHeight / 7f, Camera.main.orthographicSize * 2f / 9.6f, 1f);
+		Camera.main.orthographicSize = Math.Max((float)Camera.main.pixelHeight / Camera.main.pixelWidth * 3f, 4.5f);
+		back_gr.transform.localScale = new Vector3(Camera.main.orthographicSize * 2f * Camera.main.pixelWidth / Camera.main.pixelHeight / 7f, Camera.main.orthographicSize * 2f / 9.6f, 1f);
 		Not_Load = true;
 		Delay_Finish = 0;
 		State = 0;
@@ -873,9 +872,9 @@ public class GameGUI : MonoBehaviour
 		O = Resources.Load<GameObject>("o");
 		// The board spans 5.04 world units whatever its size; for example a 10×10 board gives
 		// 0.504 per cell and a 3×3 board 1.68.
-		size = 5.04f / (float)C_F;
-		size1 = 6.72f / (float)C_F;
-		size_obj = 6.72f / (float)C_F / 3f;
+		size = 5.04f / C_F;
+		size1 = 6.72f / C_F;
+		size_obj = 6.72f / C_F / 3f;
 		offset = 0f;
 		if (C_F == 3)
 		{
@@ -947,9 +946,9 @@ public class GameGUI : MonoBehaviour
 		{
 			for (int k = 0; k < C_F; k++)
 			{
-				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Blank);
+				GameObject gameObject = UnityEngine.Object.Instantiate(Blank);
 				gameObject.transform.localScale = new Vector3(size1, size1, 1f);
-				gameObject.transform.position = new Vector3(offset + size * (float)j, offsety - size * (float)k, 0f);
+				gameObject.transform.position = new Vector3(offset + size * j, offsety - size * k, 0f);
 				Item item = gameObject.GetComponents<Item>()[0];
 				item.x = j;
 				item.y = k;
@@ -1069,9 +1068,9 @@ public class GameGUI : MonoBehaviour
 		{
 			for (int j = 0; j < C_F; j++)
 			{
-				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Blank);
+				GameObject gameObject = UnityEngine.Object.Instantiate(Blank);
 				gameObject.transform.localScale = new Vector3(size1, size1, 1f);
-				gameObject.transform.position = new Vector3(offset + size * (float)i, offsety - size * (float)j, 0f);
+				gameObject.transform.position = new Vector3(offset + size * i, offsety - size * j, 0f);
 				Item item = gameObject.GetComponents<Item>()[0];
 				item.x = i;
 				item.y = j;
@@ -1100,9 +1099,9 @@ public class GameGUI : MonoBehaviour
 			int y = lines[l][1] - 65;
 			To_Save += lines[l];
 			To_Save += "\n";
-			GameObject gameObject = (l % 2 != 1) ? ((GameObject)UnityEngine.Object.Instantiate(O)) : ((GameObject)UnityEngine.Object.Instantiate(X));
+			GameObject gameObject = (l % 2 != 1) ? UnityEngine.Object.Instantiate(O) : UnityEngine.Object.Instantiate(X);
 			gameObject.transform.localScale = new Vector3(size_obj, size_obj, 1f);
-			gameObject.transform.position = new Vector3(offset + size * (float)x, offsety - size * (float)y, -1f);
+			gameObject.transform.position = new Vector3(offset + size * x, offsety - size * y, -1f);
 			z[x * C_F + y] = ((l % 2 == 0) ? 'o' : 'x');
 		}
 		// One header line plus n moves gives n + 1 lines, so an even line count means an odd
@@ -1138,10 +1137,10 @@ public class GameGUI : MonoBehaviour
 	{
 		if (State == 7)
 		{
-			float unit = (float)Camera.main.pixelHeight / 12f;
-			float centerY = (float)Camera.main.pixelHeight / 2f;
+			float unit = Camera.main.pixelHeight / 12f;
+			float centerY = Camera.main.pixelHeight / 2f;
 			float width = Camera.main.pixelWidth;
-			GUI.DrawTexture(new Rect((float)Camera.main.pixelWidth / 6f, centerY - 3f * unit, (float)Camera.main.pixelWidth - (float)Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
+			GUI.DrawTexture(new Rect(Camera.main.pixelWidth / 6f, centerY - 3f * unit, Camera.main.pixelWidth - Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
 			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Locale.Restart, Menu_GUI.Label_Debug_WTF_2);
 			if (GUI.Button(new Rect(width / 6f + (2f * width / 3f - 3.78f * unit) / 3f, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.Yes, Menu_GUI.Yen_NO))
 			{
@@ -1159,10 +1158,10 @@ public class GameGUI : MonoBehaviour
 		}
 		else if (State == 6)
 		{
-			float unit = (float)Camera.main.pixelHeight / 12f;
-			float centerY = (float)Camera.main.pixelHeight / 2f;
+			float unit = Camera.main.pixelHeight / 12f;
+			float centerY = Camera.main.pixelHeight / 2f;
 			float width = Camera.main.pixelWidth;
-			GUI.DrawTexture(new Rect((float)Camera.main.pixelWidth / 6f, centerY - 3f * unit, (float)Camera.main.pixelWidth - (float)Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
+			GUI.DrawTexture(new Rect(Camera.main.pixelWidth / 6f, centerY - 3f * unit, Camera.main.pixelWidth - Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
 			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Locale.BackMenu, Menu_GUI.Label_Debug_WTF_2);
 			if (GUI.Button(new Rect(width / 6f + (2f * width / 3f - 3.78f * unit) / 3f, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.Yes, Menu_GUI.Yen_NO))
 			{
@@ -1176,10 +1175,10 @@ public class GameGUI : MonoBehaviour
 		else if (Draw_Bot == 1)
 		{
 			Debug.Log("draw_bot1");
-			float unit = (float)Camera.main.pixelHeight / 12f;
-			float centerY = (float)Camera.main.pixelHeight / 2f;
+			float unit = Camera.main.pixelHeight / 12f;
+			float centerY = Camera.main.pixelHeight / 2f;
 			float width = Camera.main.pixelWidth;
-			GUI.DrawTexture(new Rect((float)Camera.main.pixelWidth / 6f, centerY - 3f * unit, (float)Camera.main.pixelWidth - (float)Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
+			GUI.DrawTexture(new Rect(Camera.main.pixelWidth / 6f, centerY - 3f * unit, Camera.main.pixelWidth - Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
 			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Locale.ToDraw, Menu_GUI.Label_Debug_WTF_2);
 			if (GUI.Button(new Rect(width / 6f + (2f * width / 3f - 3.78f * unit) / 3f, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.Yes, Menu_GUI.Yen_NO))
 			{
@@ -1198,10 +1197,10 @@ public class GameGUI : MonoBehaviour
 		}
 		else if (State == 2)
 		{
-			float unit = (float)Camera.main.pixelHeight / 12f;
-			float centerY = (float)Camera.main.pixelHeight / 2f;
+			float unit = Camera.main.pixelHeight / 12f;
+			float centerY = Camera.main.pixelHeight / 2f;
 			float width = Camera.main.pixelWidth;
-			GUI.DrawTexture(new Rect((float)Camera.main.pixelWidth / 6f, centerY - 3f * unit, (float)Camera.main.pixelWidth - (float)Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
+			GUI.DrawTexture(new Rect(Camera.main.pixelWidth / 6f, centerY - 3f * unit, Camera.main.pixelWidth - Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
 			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Text_On_Gui, Menu_GUI.Label_Debug_WTF_2);
 			if (GUI.Button(new Rect(width / 6f + (2f * width / 3f - 3.78f * unit) / 3f, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), string.Empty, Menu_GUI.Button_Reset))
 			{
@@ -1222,15 +1221,15 @@ public class GameGUI : MonoBehaviour
 		{
 			// The reset and home buttons are hidden while the engine bot is thinking on the large
 			// board, so the game cannot be left during a search.
-			if (!F && (Count_Player != 1 || !S1 || F || C_F != 10) && GUI.Button(new Rect((float)Camera.main.pixelWidth / 2f - (float)Camera.main.pixelHeight / 6f - (float)Camera.main.pixelWidth / 20f, (float)Camera.main.pixelHeight / 20f, (float)Camera.main.pixelHeight / 6f, (float)Camera.main.pixelHeight / 12f), string.Empty, Menu_GUI.Button_Reset))
+			if (!F && (Count_Player != 1 || !S1 || F || C_F != 10) && GUI.Button(new Rect(Camera.main.pixelWidth / 2f - Camera.main.pixelHeight / 6f - Camera.main.pixelWidth / 20f, Camera.main.pixelHeight / 20f, Camera.main.pixelHeight / 6f, Camera.main.pixelHeight / 12f), string.Empty, Menu_GUI.Button_Reset))
 			{
 				State = 7;
 			}
-			if (!F && (Count_Player != 1 || !S1 || F || C_F != 10) && GUI.Button(new Rect((float)Camera.main.pixelWidth / 2f + (float)Camera.main.pixelWidth / 20f, (float)Camera.main.pixelHeight / 20f, (float)Camera.main.pixelHeight / 6f, (float)Camera.main.pixelHeight / 12f), string.Empty, Menu_GUI.Button_Home))
+			if (!F && (Count_Player != 1 || !S1 || F || C_F != 10) && GUI.Button(new Rect(Camera.main.pixelWidth / 2f + Camera.main.pixelWidth / 20f, Camera.main.pixelHeight / 20f, Camera.main.pixelHeight / 6f, Camera.main.pixelHeight / 12f), string.Empty, Menu_GUI.Button_Home))
 			{
 				State = 6;
 			}
-			if (!F && C_F == 10 && (Count_Player != 1 || !S1) && GUI.Button(new Rect((float)Camera.main.pixelWidth / 2f - (float)Camera.main.pixelHeight / 12f, (float)Camera.main.pixelHeight / 20f + (float)Camera.main.pixelHeight / 10f, (float)Camera.main.pixelHeight / 6f, (float)Camera.main.pixelHeight / 12f), string.Empty, Menu_GUI.Button_Save))
+			if (!F && C_F == 10 && (Count_Player != 1 || !S1) && GUI.Button(new Rect(Camera.main.pixelWidth / 2f - Camera.main.pixelHeight / 12f, Camera.main.pixelHeight / 20f + Camera.main.pixelHeight / 10f, Camera.main.pixelHeight / 6f, Camera.main.pixelHeight / 12f), string.Empty, Menu_GUI.Button_Save))
 			{
 				string name = DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss-fff");
 				PATH_S = Application.persistentDataPath + "/" + name;
@@ -1239,11 +1238,11 @@ public class GameGUI : MonoBehaviour
 			}
 			if (Count_Player == 1 && S1 && !F && C_F == 10)
 			{
-				GUI.Button(new Rect(0f, 0f, Camera.main.pixelWidth, (float)Camera.main.pixelHeight / 8f + (float)Camera.main.pixelHeight / 20f), Locale.Wait_Bot, Menu_GUI.Label_Debug_WTF);
+				GUI.Button(new Rect(0f, 0f, Camera.main.pixelWidth, Camera.main.pixelHeight / 8f + Camera.main.pixelHeight / 20f), Locale.Wait_Bot, Menu_GUI.Label_Debug_WTF);
 			}
 			if (Q > 0)
 			{
-				GUI.Label(new Rect((float)Camera.main.pixelWidth / 8f, (float)Camera.main.pixelHeight / 2f - (float)Camera.main.pixelHeight / 8f, (float)Camera.main.pixelWidth - (float)Camera.main.pixelWidth / 4f, (float)Camera.main.pixelHeight / 7f), Text_On_Gui, Menu_GUI.Label_Debug_WTF_3);
+				GUI.Label(new Rect(Camera.main.pixelWidth / 8f, Camera.main.pixelHeight / 2f - Camera.main.pixelHeight / 8f, Camera.main.pixelWidth - Camera.main.pixelWidth / 4f, Camera.main.pixelHeight / 7f), Text_On_Gui, Menu_GUI.Label_Debug_WTF_3);
 			}
 			// Q counts frames for the message; it keeps decreasing below zero, and only Q > 0
 			// matters.

@@ -93,9 +93,9 @@ namespace UnityEngine
         public string name;
         internal bool destroyed;
 
-        public static Object Instantiate(Object original)
+        public static T Instantiate<T>(T original) where T : Object
         {
-            GameObject source = (GameObject)original;
+            GameObject source = original as GameObject;
             GameObject copy = new GameObject(source.name + "(Clone)");
             copy.transform.position = source.transform.position;
             copy.transform.localScale = source.transform.localScale;
@@ -107,7 +107,7 @@ namespace UnityEngine
                 clone.started = false;
                 copy.Add(clone);
             }
-            return copy;
+            return copy as T;
         }
 
         public static void Destroy(Object obj)
