@@ -135,7 +135,7 @@ public class GameGUI : MonoBehaviour
 				cy = j;
 				// The bounds test sits in the loop condition, so a run that would leave the board
 				// ends early and never reaches k == lineLength - 1.
-				for (int k = 0; k < lineLength && cx >= 0 && cx < C_F && cy >= 0 && cy < C_F; cx++, cy = cy, k++)
+				for (int k = 0; k < lineLength && cx >= 0 && cx < C_F && cy >= 0 && cy < C_F; cx++, k++)
 				{
 					if (z[C_F * cx + cy] != W)
 					{
@@ -151,7 +151,7 @@ public class GameGUI : MonoBehaviour
 				}
 				cx = i;
 				cy = j;
-				for (int l = 0; l < lineLength && cx >= 0 && cx < C_F && cy >= 0 && cy < C_F; cx = cx, cy++, l++)
+				for (int l = 0; l < lineLength && cx >= 0 && cx < C_F && cy >= 0 && cy < C_F; cy++, l++)
 				{
 					if (z[C_F * cx + cy] != W)
 					{
@@ -183,7 +183,7 @@ public class GameGUI : MonoBehaviour
 				}
 				cx = i;
 				cy = j;
-				for (int n = 0; n < lineLength && cx >= 0 && cx < C_F && cy >= 0 && cy < C_F; cx++, cy += -1, n++)
+				for (int n = 0; n < lineLength && cx >= 0 && cx < C_F && cy >= 0 && cy < C_F; cx++, cy--, n++)
 				{
 					if (z[C_F * cx + cy] != W)
 					{
