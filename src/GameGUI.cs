@@ -256,8 +256,8 @@ public class GameGUI : MonoBehaviour
 			EI_Move(PREV_STEP);
 			// Saves the move as two letters, column first, matching what Load parses; for example
 			// PREV_STEP 37 gives 'F' (37 % 16 = 5) and 'C' (37 / 16 = 2).
-			char colChar = (char)(65 + PREV_STEP % 16);
-			char rowChar = (char)(65 + PREV_STEP / 16);
+			char colChar = (char)('A' + PREV_STEP % 16);
+			char rowChar = (char)('A' + PREV_STEP / 16);
 			To_Save += colChar;
 			To_Save += rowChar;
 			To_Save += "\n";
@@ -785,8 +785,8 @@ public class GameGUI : MonoBehaviour
 		}
 		else
 		{
-			x = lastLine[0] - 65;
-			y = lastLine[1] - 65;
+			x = lastLine[0] - 'A';
+			y = lastLine[1] - 'A';
 		}
 		// The board array is indexed x * C_F + y, but the engine cell packs x + 16 * y; the two
 		// layouts must not be mixed.
@@ -1094,9 +1094,9 @@ public class GameGUI : MonoBehaviour
 		{
 			// The engine cell index packs column plus 16 × row, the same encoding used for
 			// PREV_STEP in Push and WorkA; for example "CB" gives 2 + 16 × 1 = 18.
-			EI_Move((byte)(lines[l][0] - 65 + 16 * (lines[l][1] - 65)));
-			int x = lines[l][0] - 65;
-			int y = lines[l][1] - 65;
+			EI_Move((byte)(lines[l][0] - 'A' + 16 * (lines[l][1] - 'A')));
+			int x = lines[l][0] - 'A';
+			int y = lines[l][1] - 'A';
 			To_Save += lines[l];
 			To_Save += "\n";
 			GameObject gameObject = (l % 2 != 1) ? UnityEngine.Object.Instantiate(O) : UnityEngine.Object.Instantiate(X);
