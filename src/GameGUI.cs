@@ -100,10 +100,6 @@ public class GameGUI : MonoBehaviour
 
 	private static int R;
 
-	private string temp = string.Empty;
-
-	private string[] TEMP;
-
 	/// <summary>
 	/// Looks for lineLength stones of colour W in a row (3 on the 3×3 board, 5 otherwise).
 	/// Directions are tested from every cell, and a later match overwrites an earlier one. If a

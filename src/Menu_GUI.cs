@@ -161,7 +161,6 @@ public class Menu_GUI:MonoBehaviour{
 
     }
     int LockItem=0;
-    static string[] TEMP;
 
 
     void Update()
@@ -227,7 +226,6 @@ public class Menu_GUI:MonoBehaviour{
     }
 
     public static string[] file_name;
-    float XX;
     int ToRecord = 0;
     
 
@@ -258,7 +256,6 @@ public class Menu_GUI:MonoBehaviour{
 	int count;
     void OnGUI()
     {
-        float w;
         float h;
         float wy;
         
@@ -267,11 +264,9 @@ public class Menu_GUI:MonoBehaviour{
         if (State == 16)
         {
             Debug.Log("State16");
-            w = Camera.main.pixelHeight / 6f;
             h = Camera.main.pixelHeight / 12f;
             wy = Camera.main.pixelHeight / 2f;
             float H = Camera.main.pixelWidth;
-            float K = Camera.main.pixelHeight;
             GUI.DrawTexture(new Rect(Camera.main.pixelWidth / 6f, wy - h * 3 , Camera.main.pixelWidth - Camera.main.pixelWidth / 3f, h * 5 ),Resources.Load<Texture2D>("popup"));
             Rect A = new Rect(0, wy - h * 1.5f, Camera.main.pixelWidth, h);
             GUI.Label(A, Locale.Quit, Label_Debug_WTF_2);
@@ -308,7 +303,6 @@ public class Menu_GUI:MonoBehaviour{
 		GUI.skin = Resources.Load<GUISkin>("GUISkin");
 
         
-        w = Camera.main.pixelHeight / 12f;
         h = Camera.main.pixelHeight / 12f;
         wy = Camera.main.pixelHeight / 2f;
 
