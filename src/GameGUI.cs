@@ -1137,8 +1137,8 @@ public class GameGUI : MonoBehaviour
 			float centerY = Camera.main.pixelHeight / 2f;
 			float width = Camera.main.pixelWidth;
 			GUI.DrawTexture(new Rect(Camera.main.pixelWidth / 6f, centerY - 3f * unit, Camera.main.pixelWidth - Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
-			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Locale.Restart, Menu_GUI.Label_Debug_WTF_2);
-			if (GUI.Button(new Rect(width / 6f + (2f * width / 3f - 3.78f * unit) / 3f, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.Yes, Menu_GUI.Yen_NO))
+			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Locale.Restart, Menu_GUI.Label_Popup);
+			if (GUI.Button(new Rect(width / 6f + (2f * width / 3f - 3.78f * unit) / 3f, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.Yes, Menu_GUI.Yes_No))
 			{
 				Menu_GUI.Loading = false;
 				Not_Load = true;
@@ -1147,7 +1147,7 @@ public class GameGUI : MonoBehaviour
 				Assets.GameData.start_game_count++;
 				Assets.GameData.CheckStartOfGame();
 			}
-			if (GUI.Button(new Rect(width * 5f / 6f - (2f * width / 3f - 3.78f * unit) / 3f - 1.89f * unit, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.No, Menu_GUI.Yen_NO))
+			if (GUI.Button(new Rect(width * 5f / 6f - (2f * width / 3f - 3.78f * unit) / 3f - 1.89f * unit, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.No, Menu_GUI.Yes_No))
 			{
 				State = 0;
 			}
@@ -1158,12 +1158,12 @@ public class GameGUI : MonoBehaviour
 			float centerY = Camera.main.pixelHeight / 2f;
 			float width = Camera.main.pixelWidth;
 			GUI.DrawTexture(new Rect(Camera.main.pixelWidth / 6f, centerY - 3f * unit, Camera.main.pixelWidth - Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
-			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Locale.BackMenu, Menu_GUI.Label_Debug_WTF_2);
-			if (GUI.Button(new Rect(width / 6f + (2f * width / 3f - 3.78f * unit) / 3f, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.Yes, Menu_GUI.Yen_NO))
+			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Locale.BackMenu, Menu_GUI.Label_Popup);
+			if (GUI.Button(new Rect(width / 6f + (2f * width / 3f - 3.78f * unit) / 3f, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.Yes, Menu_GUI.Yes_No))
 			{
 				Application.LoadLevel("menu");
 			}
-			if (GUI.Button(new Rect(width * 5f / 6f - (2f * width / 3f - 3.78f * unit) / 3f - 1.89f * unit, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.No, Menu_GUI.Yen_NO))
+			if (GUI.Button(new Rect(width * 5f / 6f - (2f * width / 3f - 3.78f * unit) / 3f - 1.89f * unit, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.No, Menu_GUI.Yes_No))
 			{
 				State = 0;
 			}
@@ -1175,8 +1175,8 @@ public class GameGUI : MonoBehaviour
 			float centerY = Camera.main.pixelHeight / 2f;
 			float width = Camera.main.pixelWidth;
 			GUI.DrawTexture(new Rect(Camera.main.pixelWidth / 6f, centerY - 3f * unit, Camera.main.pixelWidth - Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
-			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Locale.ToDraw, Menu_GUI.Label_Debug_WTF_2);
-			if (GUI.Button(new Rect(width / 6f + (2f * width / 3f - 3.78f * unit) / 3f, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.Yes, Menu_GUI.Yen_NO))
+			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Locale.ToDraw, Menu_GUI.Label_Popup);
+			if (GUI.Button(new Rect(width / 6f + (2f * width / 3f - 3.78f * unit) / 3f, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.Yes, Menu_GUI.Yes_No))
 			{
 				S1 = true;
 				Text_On_Gui = Locale.Draw;
@@ -1186,7 +1186,7 @@ public class GameGUI : MonoBehaviour
 				Delay_Finish = 100;
 				Draw_Bot = 2;
 			}
-			if (GUI.Button(new Rect(width * 5f / 6f - (2f * width / 3f - 3.78f * unit) / 3f - 1.89f * unit, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.No, Menu_GUI.Yen_NO))
+			if (GUI.Button(new Rect(width * 5f / 6f - (2f * width / 3f - 3.78f * unit) / 3f - 1.89f * unit, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), Locale.No, Menu_GUI.Yes_No))
 			{
 				Draw_Bot = 2;
 			}
@@ -1197,7 +1197,7 @@ public class GameGUI : MonoBehaviour
 			float centerY = Camera.main.pixelHeight / 2f;
 			float width = Camera.main.pixelWidth;
 			GUI.DrawTexture(new Rect(Camera.main.pixelWidth / 6f, centerY - 3f * unit, Camera.main.pixelWidth - Camera.main.pixelWidth / 3f, 5f * unit), Resources.Load<Texture2D>("popup"));
-			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Text_On_Gui, Menu_GUI.Label_Debug_WTF_2);
+			GUI.Label(new Rect(0f, centerY - 1.5f * unit, Camera.main.pixelWidth, unit), Text_On_Gui, Menu_GUI.Label_Popup);
 			if (GUI.Button(new Rect(width / 6f + (2f * width / 3f - 3.78f * unit) / 3f, centerY + 3f * unit / 4f, 1.89f * unit, 0.9f * unit), string.Empty, Menu_GUI.Button_Reset))
 			{
 				Menu_GUI.Loading = false;
@@ -1234,11 +1234,11 @@ public class GameGUI : MonoBehaviour
 			}
 			if (Count_Player == 1 && S1 && !F && C_F == 10)
 			{
-				GUI.Button(new Rect(0f, 0f, Camera.main.pixelWidth, Camera.main.pixelHeight / 8f + Camera.main.pixelHeight / 20f), Locale.Wait_Bot, Menu_GUI.Label_Debug_WTF);
+				GUI.Button(new Rect(0f, 0f, Camera.main.pixelWidth, Camera.main.pixelHeight / 8f + Camera.main.pixelHeight / 20f), Locale.Wait_Bot, Menu_GUI.Label_Banner);
 			}
 			if (Q > 0)
 			{
-				GUI.Label(new Rect(Camera.main.pixelWidth / 8f, Camera.main.pixelHeight / 2f - Camera.main.pixelHeight / 8f, Camera.main.pixelWidth - Camera.main.pixelWidth / 4f, Camera.main.pixelHeight / 7f), Text_On_Gui, Menu_GUI.Label_Debug_WTF_3);
+				GUI.Label(new Rect(Camera.main.pixelWidth / 8f, Camera.main.pixelHeight / 2f - Camera.main.pixelHeight / 8f, Camera.main.pixelWidth - Camera.main.pixelWidth / 4f, Camera.main.pixelHeight / 7f), Text_On_Gui, Menu_GUI.Label_Message);
 			}
 			// Q counts frames for the message; it keeps decreasing below zero, and only Q > 0
 			// matters.

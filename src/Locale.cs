@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 /// <summary>
-/// UI strings. English by default; SetRucLocale overwrites them with the _rus values, and nothing
+/// UI strings. English by default; SetRusLocale overwrites them with the _rus values, and nothing
 /// switches them back.
 /// </summary>
 public class Locale {
@@ -20,7 +20,7 @@ public class Locale {
 	public static string Win="\n win";
 
 	public static string Board_Size_rus="Размер доски  ";
-	public static string Playeer_rus="  Игрок";
+	public static string Player_rus="  Игрок";
 	public static string One_Player_rus="Один игрок";
 	public static string Two_Player_rus="Два игрока";
 	public static string Wait_Bot_rus="Бот думает";
@@ -34,7 +34,7 @@ public class Locale {
 	public static string Win_rus="\n выиграл";
 
     public static string Board_Size="Size of board  ";
-	public static string Playeer="  Player";
+	public static string Player="  Player";
     /// <summary>
     /// Indexed by Menu_GUI.D, which cycles 0 to 2, so both arrays need three entries.
     /// </summary>
@@ -54,7 +54,7 @@ public class Locale {
     /// Must run before anything copies these strings. Copies taken earlier, such as Menu_GUI's
     /// field initializers, stay English.
     /// </summary>
-    public static void SetRucLocale()
+    public static void SetRusLocale()
     {
 			One_Player = One_Player_rus;
 			Two_Player = Two_Player_rus;
@@ -68,7 +68,7 @@ public class Locale {
 			Blocked = Blocked_rus;
 			Win = Win_rus;
 				Board_Size = Board_Size_rus;
-				Playeer = Playeer_rus;
+				Player = Player_rus;
 				// From here on, Dif_name and Dif_name_rus are the same array.
 				Dif_name= Dif_name_rus;
 			Comp_name=Comp_name_rus;

@@ -8,7 +8,7 @@ using System.IO;
 /// GameGUI.Count_Player picks the page: 0 for the player-count choice, 1 or 2 for setup.
 /// </summary>
 public class Menu_GUI:MonoBehaviour{
-	public static GUIStyle Button_Save,Button_Reset,Button_Home,Button_Setting,Button_one_player,Button_two_player,Button_del,Button_load_item,Button_Top,Button_Load,Button_Exit,Button_Empty,Arrow_L,Arrow_R,Input_Text,Yen_NO,Button_BG,Label_Debug_WTF,Label_Debug_WTF_2,Label_Debug_WTF_3;
+	public static GUIStyle Button_Save,Button_Reset,Button_Home,Button_Setting,Button_one_player,Button_two_player,Button_del,Button_load_item,Button_Top,Button_Load,Button_Exit,Button_Empty,Arrow_L,Arrow_R,Input_Text,Yes_No,Button_BG,Label_Banner,Label_Popup,Label_Message;
     public GameObject back_gr;
     public static int D = 0;
     static int State = 0;
@@ -37,7 +37,7 @@ public class Menu_GUI:MonoBehaviour{
         
 		if (Application.systemLanguage.ToString() == "Russian")
         {
-            Locale.SetRucLocale();
+            Locale.SetRusLocale();
         }
         // Read again after localisation so the defaults use the chosen language.
         X_name = Locale.Player1;
@@ -107,39 +107,39 @@ public class Menu_GUI:MonoBehaviour{
         Input_Text.active.textColor = new Color(1f, 1f, 1f, 0.7f);
         Input_Text.font = Resources.Load<Font>("shadow_regular");
 
-        Yen_NO = new GUIStyle();
-		Yen_NO.normal.background = Resources.Load<Texture2D>("btm1");
-        Yen_NO.fontSize = (int)Camera.main.pixelWidth / 20;
-        Yen_NO.alignment = TextAnchor.MiddleCenter;
-        Yen_NO.normal.textColor = new Color(1f, 1f, 1f, 0.7f);
-        Yen_NO.active.textColor = new Color(1f, 1f, 1f, 0.4f);
-        Yen_NO.font = Resources.Load<Font>("shadow_regular");
-		Yen_NO.active.background =Resources.Load<Texture2D>("btm2");
+        Yes_No = new GUIStyle();
+		Yes_No.normal.background = Resources.Load<Texture2D>("btm1");
+        Yes_No.fontSize = (int)Camera.main.pixelWidth / 20;
+        Yes_No.alignment = TextAnchor.MiddleCenter;
+        Yes_No.normal.textColor = new Color(1f, 1f, 1f, 0.7f);
+        Yes_No.active.textColor = new Color(1f, 1f, 1f, 0.4f);
+        Yes_No.font = Resources.Load<Font>("shadow_regular");
+		Yes_No.active.background =Resources.Load<Texture2D>("btm2");
 
-        Label_Debug_WTF = new GUIStyle();
-		Label_Debug_WTF.normal.background = Resources.Load<Texture2D>("panelnigniaia");
-        Label_Debug_WTF.normal.textColor = Color.white;
-        Label_Debug_WTF.active.textColor = Color.white;
-        Label_Debug_WTF.font = Resources.Load<Font>("shadow_regular");
-        Label_Debug_WTF.fontSize = (int)Camera.main.pixelWidth / 10;
-        Label_Debug_WTF.alignment = TextAnchor.MiddleCenter;
+        Label_Banner = new GUIStyle();
+		Label_Banner.normal.background = Resources.Load<Texture2D>("panelnigniaia");
+        Label_Banner.normal.textColor = Color.white;
+        Label_Banner.active.textColor = Color.white;
+        Label_Banner.font = Resources.Load<Font>("shadow_regular");
+        Label_Banner.fontSize = (int)Camera.main.pixelWidth / 10;
+        Label_Banner.alignment = TextAnchor.MiddleCenter;
         
 
-        Label_Debug_WTF_3 = new GUIStyle();
-		Label_Debug_WTF_3.normal.background = Resources.Load<Texture2D>("panelpopup");
-        Label_Debug_WTF_3.normal.textColor = Color.white;
-        Label_Debug_WTF_3.active.textColor = Color.white;
-        Label_Debug_WTF_3.font = Resources.Load<Font>("shadow_regular");
-        Label_Debug_WTF_3.fontSize = (int)Camera.main.pixelWidth / 20;
-        Label_Debug_WTF_3.alignment = TextAnchor.MiddleCenter;
+        Label_Message = new GUIStyle();
+		Label_Message.normal.background = Resources.Load<Texture2D>("panelpopup");
+        Label_Message.normal.textColor = Color.white;
+        Label_Message.active.textColor = Color.white;
+        Label_Message.font = Resources.Load<Font>("shadow_regular");
+        Label_Message.fontSize = (int)Camera.main.pixelWidth / 20;
+        Label_Message.alignment = TextAnchor.MiddleCenter;
         
 
-        Label_Debug_WTF_2 = new GUIStyle();
-        Label_Debug_WTF_2.normal.textColor = Color.white;
-        Label_Debug_WTF_2.active.textColor = Color.white;
-        Label_Debug_WTF_2.font = Resources.Load<Font>("shadow_regular");
-        Label_Debug_WTF_2.fontSize = (int)Camera.main.pixelWidth / 15;
-        Label_Debug_WTF_2.alignment = TextAnchor.MiddleCenter;
+        Label_Popup = new GUIStyle();
+        Label_Popup.normal.textColor = Color.white;
+        Label_Popup.active.textColor = Color.white;
+        Label_Popup.font = Resources.Load<Font>("shadow_regular");
+        Label_Popup.fontSize = (int)Camera.main.pixelWidth / 15;
+        Label_Popup.alignment = TextAnchor.MiddleCenter;
 
 
         State = 0;
@@ -148,7 +148,7 @@ public class Menu_GUI:MonoBehaviour{
     }
     private float BY;
     float Scroll = 0;
-    bool NeedScrool = false;
+    bool NeedScroll = false;
 
     void Moving(float delt)
     {
@@ -181,7 +181,7 @@ public class Menu_GUI:MonoBehaviour{
             if (State != 0) State = 0;
 
             KeyController.CloseKey();
-            NeedScrool = false;
+            NeedScroll = false;
 		}
 
 
@@ -204,7 +204,7 @@ public class Menu_GUI:MonoBehaviour{
 
         
 
-        if (NeedScrool == true)
+        if (NeedScroll == true)
         {
             // With no touch, the frame ends here; only scrolling follows.
             if (Input.touchCount == 0) return;
@@ -269,16 +269,16 @@ public class Menu_GUI:MonoBehaviour{
             float H = Camera.main.pixelWidth;
             GUI.DrawTexture(new Rect(Camera.main.pixelWidth / 6f, wy - h * 3 , Camera.main.pixelWidth - Camera.main.pixelWidth / 3f, h * 5 ),Resources.Load<Texture2D>("popup"));
             Rect A = new Rect(0, wy - h * 1.5f, Camera.main.pixelWidth, h);
-            GUI.Label(A, Locale.Quit, Label_Debug_WTF_2);
+            GUI.Label(A, Locale.Quit, Label_Popup);
 
             // The two 1.89h buttons sit in the 2/3-width popup with three equal gaps. For
             // 1920x1080, h = 90 and the gap is (1280 - 340.2)/3 = 313.27, so Yes starts at x =
             // 633.27.
-            if (GUI.Button(new Rect(H/6 + (H*2/3 - 3.78f * h) / 3,  wy + h * 3 / 4, 1.89f * h, 0.9f * h), Locale.Yes, Yen_NO))
+            if (GUI.Button(new Rect(H/6 + (H*2/3 - 3.78f * h) / 3,  wy + h * 3 / 4, 1.89f * h, 0.9f * h), Locale.Yes, Yes_No))
             {
                 Application.Quit();
             }
-            if (GUI.Button(new Rect(H*5 / 6 - (H*2/3 - 3.78f * h) / 3 -1.89f * h, wy + h * 3 / 4, 1.89f * h, 0.9f * h), Locale.No, Yen_NO))
+            if (GUI.Button(new Rect(H*5 / 6 - (H*2/3 - 3.78f * h) / 3 -1.89f * h, wy + h * 3 / 4, 1.89f * h, 0.9f * h), Locale.No, Yes_No))
             {
                 State = 0;
             }
@@ -295,7 +295,7 @@ public class Menu_GUI:MonoBehaviour{
                     GameGUI.C_F = 10;
                     GameGUI.PL_Color = File.ReadAllText(GameGUI.PATH_S)[0];
                     State = 0;
-                    NeedScrool = false;
+                    NeedScroll = false;
                 }
             return;
         }
@@ -387,7 +387,7 @@ public class Menu_GUI:MonoBehaviour{
         if (GameGUI.Count_Player == 1)
         {
 			
-			if (GUI.Button (new Rect (ob,ba + 1f * ma, be, si), Locale.Playeer, Button_Empty)) {
+			if (GUI.Button (new Rect (ob,ba + 1f * ma, be, si), Locale.Player, Button_Empty)) {
 				if (GameGUI.PL_Color == 'x')
 					GameGUI.PL_Color = 'o';
 				else
@@ -407,7 +407,7 @@ public class Menu_GUI:MonoBehaviour{
 		}		        
 		if (GUI.Button (new Rect (ob + be / 2f - si / 2f, ba + 2f * ma, si, si), "", Button_Load)) {
             State = 17;
-            NeedScrool = true;
+            NeedScroll = true;
             count = 5;
 		}
 		if (GUI.Button (new Rect (ob + be - si, ba + 2f * ma, si, si), "", Arrow_R)) {
