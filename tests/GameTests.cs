@@ -8,7 +8,7 @@ public class GameTests
     const string TwoPlayers3x3 = "click 2; click 3; click 6; ";
 
     [Fact]
-    public void J3_right_arrow_hands_the_names_over_and_counts_the_start()
+    public void right_arrow_hands_the_names_over_and_counts_the_start()
     {
         var run = new HostRun().Play("click 2; click 1; type Ann; click 2; type Bob; click 3; click 6; " +
             "tap 0 0; tap 1 0; tap 0 1; tap 1 1; tap 2 2; tap 1 2");
@@ -19,7 +19,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J7_three_in_a_row_wins_and_a_full_board_draws()
+    public void three_in_a_row_wins_and_a_full_board_draws()
     {
         var run = new HostRun().Play(TwoPlayers3x3 + "tap 0 0; tap 1 0; tap 0 1; tap 1 1; tap 0 2; click 1; " +
             "tap 0 0; tap 1 1; tap 2 2; tap 0 1; tap 2 1; tap 2 0; tap 0 2; tap 1 2; tap 1 0");
@@ -37,7 +37,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_bot_answers_at_each_difficulty_and_scores_are_kept()
+    public void bot_answers_at_each_difficulty_and_scores_are_kept()
     {
         // Easy: the bot blocks, then takes its own line over a block.
         var easy = OnePlayer3x3(0, "tap 0 0; tap 0 1; tap 2 0; tap 2 2");
@@ -65,7 +65,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_engine_thinks_then_answers_and_wins_with_five()
+    public void engine_thinks_then_answers_and_wins_with_five()
     {
         var run = new HostRun().Play("click 1; click 7; tap 0 0; wait; tap 1 0; wait; tap 2 0; wait; tap 3 0; wait; tap 9 9; wait; wait", seconds: "1");
         Assert.Contains("[1] Bot is thinking", run.Screens[3]);
@@ -78,7 +78,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_five_in_each_direction_wins_up_to_the_edges()
+    public void five_in_each_direction_wins_up_to_the_edges()
     {
         const string o = "tap 0 0; tap 0 2; tap 2 0; tap 2 2; ";
         string[] fives = { "5 9,6 9,7 9,8 9,9 9", "9 5,9 6,9 7,9 8,9 9", "5 5,6 6,7 7,8 8,9 9", "0 9,1 8,2 7,3 6,4 5" };
@@ -113,7 +113,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J11_engine_offers_a_draw_when_no_five_is_left()
+    public void engine_offers_a_draw_when_no_five_is_left()
     {
         var yes = WithDrawnPosition().Play("click 1; click 6; click 1; click 7; tap 0 0; click 1");
         Assert.Contains("label: opponent offers\\n a draw\n[1] Yes\n[2] No", yes.Screens[5]);
@@ -125,7 +125,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_reset_and_home_ask_first_and_a_finished_game_is_counted()
+    public void reset_and_home_ask_first_and_a_finished_game_is_counted()
     {
         var run = new HostRun().Play(TwoPlayers3x3 + "tap 0 0; click 1; click 2; click 1; click 1; click 2; click 2; " +
             "tap 0 0; tap 1 0; tap 0 1; tap 1 1; tap 0 2; click 1; esc; click 1");
@@ -140,7 +140,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_a_saved_game_is_resumed_with_the_right_side_to_move()
+    public void a_saved_game_is_resumed_with_the_right_side_to_move()
     {
         var run = new HostRun().Play("click 1; click 4; click 7; tap 5 5; click 3; esc; click 1; click 1; click 6; click 1; click 7; tap 7 7");
         string[] saved = HostRun.Board(run.Screens[5]);
@@ -159,7 +159,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_a_drag_scrolls_a_long_list_of_saves()
+    public void a_drag_scrolls_a_long_list_of_saves()
     {
         var run = new HostRun();
         File.WriteAllLines(Path.Combine(run.Data, "indexsave.in"), Enumerable.Range(1, 7).Select(i => "save" + i));

@@ -3,7 +3,7 @@ using Xunit;
 public class MenuTests
 {
     [Fact]
-    public void J1_first_page_leads_to_the_setup_pages()
+    public void first_page_leads_to_the_setup_pages()
     {
         var run = new HostRun().Play("click 1; click 5; click 2");
         Assert.Contains("[1] One player\n[2] Two player", run.Screens[0]);
@@ -14,7 +14,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_setup_page_keeps_names_difficulty_size_and_mark()
+    public void setup_page_keeps_names_difficulty_size_and_mark()
     {
         var run = new HostRun().Play("click 1; click 1; type ABCDEFGHIJKLM; click 1; type; click 1; type Ann; " +
             "click 2; click 2; click 2; click 3; click 4; click 5; click 1");
@@ -31,7 +31,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_escape_asks_before_quitting()
+    public void escape_asks_before_quitting()
     {
         var run = new HostRun().Play("esc; click 2; esc; click 1; click 1");
         Assert.Contains("label: Do you want \\nto quit?\n[1] Yes\n[2] No", run.Screens[1]);
@@ -41,7 +41,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J5_russian_machine_gets_russian_strings()
+    public void russian_machine_gets_russian_strings()
     {
         var run = new HostRun().Play("click 1; click 3; click 7; esc", "ru_RU.UTF-8");
         Assert.Contains("[1] Один игрок\n[2] Два игрока", run.Screens[0]);
@@ -50,7 +50,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J6_music_starts_once_and_goes_on_across_scenes()
+    public void music_starts_once_and_goes_on_across_scenes()
     {
         var run = new HostRun().Play("click 2; click 6; click 2; click 1");
         Assert.Contains("music: playing, started 1 time(s)", run.Screens[0]);
